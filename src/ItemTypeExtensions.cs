@@ -1,0 +1,14 @@
+using System;
+
+public static class ItemTypeExtensions
+{
+    public static string getRawItemName(this ItemType type)
+    {
+        return Enum.GetName(typeof(ItemType), type);
+    }
+
+    public static bool isDefaultItem(this ItemType type)
+    {
+        return (int) type >= (int)ItemType.DefaultLight && (int) type <= (int)ItemType.DefaultDark;
+    }
+}
