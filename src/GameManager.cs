@@ -106,10 +106,6 @@ public class GameManager : MonoBehaviour
 
         OnSceneLoadedCallback?.Invoke(currentScene);
 
-        // Runs before the counts are announced because invokeBallCountUpdatedAction reads
-        // timeOfLastBall.Value, and loadTime always leaves it set.
-        loadTime();
-
         // Stored counts are used only when both keys exist. Otherwise both start from the
         // inspector defaults and are written out at once.
         if (PlayerPrefs.HasKey("BallCount") && PlayerPrefs.HasKey("CoinCount"))
@@ -126,6 +122,10 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.SetInt("CoinCount", coinCount);
             PlayerPrefs.Save();
         }
+
+        // Runs before the counts are announced because invokeBallCountUpdatedAction reads
+        // timeOfLastBall.Value, and loadTime always leaves it set.
+        loadTime();
 
         invokeBallCountUpdatedAction();
         OnCoinCountUpdated?.Invoke(coinCount);

@@ -1,7 +1,6 @@
 using MagicKlaw;
 using System;
 using System.Collections.Generic;
-using Unity.Jobs;
 using UnityEngine;
 
 // represents the amount of a certain item owned in the inventory

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Unity.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -118,7 +117,7 @@ public class InventorySaving
 
         foreach (var item in data.itemData)
         {
-            instance.AddItemToInventory(item.itemType, item.amount, silentAdd: true);
+            instance.AddItemToInventory(item.itemType, item.amount, loadedItem: true);
         }
 
         instance.SetFlooring(data.flooring);
@@ -163,7 +162,7 @@ public class InventorySaving
             var studioItem = instance.CreateStudioItem(item.itemType);
             var transformData = item.transformData;
             transformData.ApplyTransform(studioItem.transform);
-            instance.PlaceItem(studioItem, silentPlace: true);
+            instance.PlaceItem(studioItem, loadedItem: true);
         }
     }
 }

@@ -116,7 +116,7 @@ public class StudioController : MonoBehaviour
 
     private void OnCameraSwapStarted(int cameraIndex)
     {
-        if (cameraIndex == (int)StudioManager.CameraIndex.Main && selectedObject != null)
+        if (cameraIndex == (int)StudioManager.CameraIndex.View && selectedObject != null)
         {
             CancelPlacement();
         }
