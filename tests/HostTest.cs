@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+// Plays the game through the host as a player types, in a folder of its own that keeps the save.
+[Collection("Engine")]
+public abstract class HostTest
+{
+    private readonly string folder = Directory.CreateTempSubdirectory("game").FullName;
+
+    protected string Play(string commands, bool debugBuild = false)
+    {
+        Directory.SetCurrentDirectory(folder);
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            Program.Run(new StringReader(commands.Replace("; ", "\n")), debugBuild);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.True(Engine.errorCount == 0, output.ToString());
+        return output.ToString();
+    }
+
+    // the screens that the commands printed, in order
+    protected static string[] Screens(string output) => Regex.Split(output, "(?m)^(?=Scene )")[1..];
+
+    // a player who has seen the intro and stands in the main menu
+    protected const string InMenu = "wait 6.5; ";
+}
