@@ -208,11 +208,12 @@ public static class Program
         return all.FirstOrDefault(g => Name(g) == name && g.activeInHierarchy) ?? all.FirstOrDefault(g => Name(g) == name);
     }
 
-    // an inventory grid item goes by its item
+    // an inventory grid item or an item in the studio goes by its item
     private static string Name(GameObject gameObject)
     {
         InventoryGridItem gridItem = gameObject.GetComponent<InventoryGridItem>();
-        return gridItem != null ? gridItem.itemToRepresent.ToString() : gameObject.name;
+        StudioItemData studioItem = gameObject.GetComponent<StudioItemData>();
+        return gridItem != null ? gridItem.itemToRepresent.ToString() : studioItem != null ? studioItem.ItemSO.ItemType.ToString() : gameObject.name;
     }
 
     private static void Collect(GameObject gameObject, List<GameObject> all)

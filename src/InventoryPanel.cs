@@ -136,11 +136,11 @@ public class InventoryPanel : MonoBehaviour
         if (panelScript.itemToRepresent == inventoryManager.currentWallpaper)
         {
             Debug.Log("Found current wallpaper");
-            panelScript.SetTextNonTrinket("Selected");
             if (currentWallpaperPanel != null)
             {
                 currentWallpaperPanel.SetTextNonTrinket("");
             }
+            panelScript.SetTextNonTrinket("Selected");
 
             currentWallpaperPanel = panelScript;
 
@@ -148,22 +148,22 @@ public class InventoryPanel : MonoBehaviour
         else if (panelScript.itemToRepresent == inventoryManager.currentFlooring)
         {
             Debug.Log("Found current flooring");
-            panelScript.SetTextNonTrinket("Selected");
             if (currentFlooringPanel != null)
             {
                 currentFlooringPanel.SetTextNonTrinket("");
             }
+            panelScript.SetTextNonTrinket("Selected");
 
             currentFlooringPanel = panelScript;
         }
         else if (panelScript.itemToRepresent == inventoryManager.currentMusic)
         {
             Debug.Log("Found current music");
-            panelScript.SetTextNonTrinket("Selected");
             if (currentMusicPanel != null)
             {
                 currentMusicPanel.SetTextNonTrinket("");
             }
+            panelScript.SetTextNonTrinket("Selected");
 
             currentMusicPanel = panelScript;
         }
