@@ -175,23 +175,16 @@ public static class Program
         {
             return $"Can't click {name}: it is not interactable";
         }
-        try
+        if (button != null)
         {
-            if (button != null)
-            {
-                button.onClick.Invoke();
-            }
-            else
-            {
-                foreach (EventTrigger.Entry entry in trigger.triggers.Where(e => e.eventID == EventTriggerType.PointerClick).ToArray())
-                {
-                    entry.callback.Invoke(new BaseEventData());
-                }
-            }
+            Engine.clicks.Add(button.onClick.Invoke);
         }
-        catch (Exception e)
+        else
         {
-            Engine.LogException(e);
+            foreach (EventTrigger.Entry entry in trigger.triggers.Where(e => e.eventID == EventTriggerType.PointerClick).ToArray())
+            {
+                Engine.clicks.Add(() => entry.callback.Invoke(new BaseEventData()));
+            }
         }
         Frames(1);
         return null;

@@ -28,7 +28,7 @@ public class StartTests : HostTest
         Assert.Contains("ModeText: \"Plinko\"", Play("wait 1.5; screen"));
     }
 
-    [Fact(Skip = "until the claw scene is built")]
+    [Fact]
     public void ATapOnTheInteractionAreaMovesTheCameraAndLoadsTheScene()
     {
         string[] screens = Screens(Play(InMenu + "tap InteractionArea; screen; wait 1.5; screen"));
@@ -37,7 +37,7 @@ public class StartTests : HostTest
         Assert.StartsWith("Scene 3 Claw", screens[1]);
     }
 
-    [Fact(Skip = "until the claw and plinko scenes are built")]
+    [Fact]
     public void TheTopBarShowsTheCountsAndItsButtonsLoadTheirScenes()
     {
         string[] screens = Screens(Play(InMenu + "screen; click BallButton; wait 0.2; screen; click CoinButton; wait 0.2; screen; click HomeButton; wait 0.2; screen"));

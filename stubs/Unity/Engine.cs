@@ -20,6 +20,8 @@ namespace UnityEngine
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
+        // the host's clicks, delivered in the frame's Update as the EventSystem does
+        internal static readonly List<Action> clicks = new List<Action>();
         internal static int errorCount;
         internal static bool quitRequested;
 
@@ -419,7 +421,7 @@ namespace UnityEngine
             }
         }
 
-        // One frame: pending Starts, Updates, coroutines, tweens, camera brains, the physics step,
+        // One frame: pending Starts, the host's clicks, Updates, coroutines, tweens, camera brains, the physics step,
         // scene activation and the end-of-frame destroys.
         internal static void Step()
         {
@@ -432,6 +434,18 @@ namespace UnityEngine
                     Send(component, "Start");
                 }
             }
+            foreach (Action click in clicks.ToArray())
+            {
+                try
+                {
+                    click();
+                }
+                catch (Exception e)
+                {
+                    LogException(e);
+                }
+            }
+            clicks.Clear();
             foreach (Component component in components.ToArray())
             {
                 if (component.started && !component.destroyed && component.IsEnabled && component.gameObject.activeInHierarchy)
@@ -488,6 +502,7 @@ namespace UnityEngine
             components.Clear();
             coroutines.Clear();
             pendingDestroy.Clear();
+            clicks.Clear();
             errorCount = 0;
             quitRequested = false;
             pointerDown = false;

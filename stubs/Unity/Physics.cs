@@ -313,7 +313,9 @@ namespace UnityEngine
                 {
                     nearest = distance;
                     found = true;
-                    hitInfo = new RaycastHit { point = ray.GetPoint(distance), distance = distance, collider = collider };
+                    // a hit on a box lies on its surface, rounding aside
+                    Vector3 point = ray.GetPoint(distance);
+                    hitInfo = new RaycastHit { point = collider is SphereCollider ? point : collider.bounds.ClosestPoint(point), distance = distance, collider = collider };
                 }
             }
             return found;

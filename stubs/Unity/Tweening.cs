@@ -109,7 +109,9 @@ namespace DG.Tweening
                 }
                 else if (entry.tween != null)
                 {
-                    entry.done = entry.tween.Goto(time - entry.start) || entry.tween.killed;
+                    entry.done = entry.tween.Goto(time - entry.start);
+                    // as DOTween's safe mode does, a tween whose target is gone kills its sequence
+                    killed |= entry.tween.killed;
                     if (!entry.done)
                     {
                         break;
@@ -146,7 +148,14 @@ namespace DG.Tweening
             {
                 if (!tween.killed && !tween.nested)
                 {
-                    tween.Update(deltaTime);
+                    try
+                    {
+                        tween.Update(deltaTime);
+                    }
+                    catch (Exception e)
+                    {
+                        Engine.LogException(e);
+                    }
                 }
             }
             playing.RemoveAll(t => t.killed || t.nested);
