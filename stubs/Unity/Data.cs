@@ -51,8 +51,6 @@ namespace UnityEngine
 
         public static void DeleteKey(string key) => Values.Remove(key);
 
-        public static void DeleteAll() => Values.RemoveAll();
-
         public static void Save() => File.WriteAllText(FilePath, Values.ToString());
 
         internal static void Reset() => values = null;
@@ -91,7 +89,7 @@ namespace UnityEngine
 
         public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, Settings);
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, Settings);
+        internal static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, Settings);
     }
 
     public static class Resources

@@ -242,23 +242,13 @@ namespace UnityEngine
                     double realUntil = Time.realtimeAsDouble + wait.seconds - 1e-6;
                     coroutine.ready = () => Time.realtimeAsDouble >= realUntil;
                     break;
-                case Coroutine inner:
-                    coroutine.ready = () => inner.finished;
-                    break;
-                case IEnumerator nested:
-                    Coroutine started = coroutine.owner.StartCoroutine(nested);
-                    coroutine.ready = () => started == null || started.finished;
-                    break;
-                case AsyncOperation operation:
-                    coroutine.ready = () => operation.isDone;
-                    break;
                 default:
                     coroutine.ready = () => Time.frameCount > frame;
                     break;
             }
         }
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, (Vector3 position, Quaternion rotation)? placement)
+        internal static Object Instantiate(Object original, Transform parent, (Vector3 position, Quaternion rotation)? placement)
         {
             if (Object.IsNull(original))
             {
@@ -301,7 +291,7 @@ namespace UnityEngine
                 t.position = placement.Value.position;
                 t.rotation = placement.Value.rotation;
             }
-            else if (parent == null || worldSpace)
+            else if (parent == null)
             {
                 t.position = source.transform.position;
                 t.rotation = source.transform.rotation;
@@ -526,14 +516,12 @@ namespace UnityEngine
         private static double realtimeValue;
 
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime => Engine.FrameTime;
-        public static float fixedDeltaTime => Engine.FrameTime;
+        internal static float unscaledDeltaTime => Engine.FrameTime;
         public static float time => (float)timeValue;
-        public static double timeAsDouble => timeValue;
-        public static float realtimeSinceStartup => (float)realtimeValue;
+        internal static double timeAsDouble => timeValue;
         internal static double realtimeAsDouble => realtimeValue;
         public static float timeScale { get; set; } = 1;
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         internal static void Advance()
         {
@@ -558,9 +546,7 @@ namespace UnityEngine
 
         public static void Log(object message) => Console.WriteLine(message);
 
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-
-        public static void LogError(object message)
+        internal static void LogError(object message)
         {
             Engine.errorCount++;
             Console.WriteLine("Error: " + message);

@@ -37,7 +37,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public bool CompareTag(string tag) => gameObject.tag == tag;
     }
 
     public class Behaviour : Component
@@ -86,25 +85,6 @@ namespace UnityEngine
             Engine.coroutines.Add(coroutine);
             Engine.Advance(coroutine);
             return coroutine;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.finished = true;
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine coroutine in Engine.coroutines)
-            {
-                if (coroutine.owner == this)
-                {
-                    coroutine.finished = true;
-                }
-            }
         }
     }
 
@@ -159,10 +139,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
         public GameObject gameObject => this;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, Type.EmptyTypes)
         {
@@ -290,8 +266,6 @@ namespace UnityEngine
             }
             return default;
         }
-
-        public bool CompareTag(string tag) => this.tag == tag;
     }
 
     public class Transform : Component, IEnumerable
@@ -306,11 +280,10 @@ namespace UnityEngine
         public Transform parent
         {
             get => parentField;
-            set => SetParent(value);
+            set => SetParent(value, true);
         }
 
-        public Transform root => parentField == null ? this : parentField.root;
-        public int childCount => children.Count;
+        internal Transform root => parentField == null ? this : parentField.root;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
@@ -326,23 +299,10 @@ namespace UnityEngine
             set => localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get => localRotation.eulerAngles;
-            set => localRotation = Quaternion.Euler(value);
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
+        public Vector3 localEulerAngles => localRotation.eulerAngles;
 
         public Vector3 lossyScale => parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale);
-
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 point)
         {
@@ -350,14 +310,12 @@ namespace UnityEngine
             return parentField == null ? local : parentField.TransformPoint(local);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 point)
+        internal Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 inParent = parentField == null ? point : parentField.InverseTransformPoint(point);
             Vector3 unrotated = Quaternion.Inverse(localRotation) * (inParent - localPosition);
             return new Vector3(unrotated.x / localScale.x, unrotated.y / localScale.y, unrotated.z / localScale.z);
         }
-
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -401,8 +359,6 @@ namespace UnityEngine
         public void Rotate(float xAngle, float yAngle, float zAngle) => localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
         public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
         public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
     }
 
     public sealed class RectTransform : Transform

@@ -31,23 +31,18 @@ namespace UnityEngine
 
         internal Object ShallowCopy() => (Object)MemberwiseClone();
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, false, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
-
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            return (T)Engine.Instantiate(original, parent, instantiateInWorldSpace, null);
-        }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Engine.Instantiate(original, null, false, (position, rotation));
+            return (T)Engine.Instantiate(original, null, (position, rotation));
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            return (T)Engine.Instantiate(original, parent, false, (position, rotation));
+            return (T)Engine.Instantiate(original, parent, (position, rotation));
         }
 
         public static void Destroy(Object obj)
@@ -146,11 +141,8 @@ namespace UnityEngine
 
     public sealed class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 

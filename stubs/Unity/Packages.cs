@@ -75,45 +75,31 @@ namespace Unity.Cinemachine
 
 namespace UnityEngine.Playables
 {
-    public enum PlayState
-    {
-        Paused,
-        Playing
-    }
-
     // Plays for its duration, then raises stopped.
     public class PlayableDirector : Behaviour
     {
-        public double duration;
-        public double time;
+        private double time;
+        private bool playing;
 
-        public PlayState state { get; private set; }
+        public double duration;
 
         public event Action<PlayableDirector> stopped;
 
         public void Play()
         {
             time = 0;
-            state = PlayState.Playing;
-        }
-
-        public void Stop()
-        {
-            if (state == PlayState.Playing)
-            {
-                state = PlayState.Paused;
-                stopped?.Invoke(this);
-            }
+            playing = true;
         }
 
         private void Update()
         {
-            if (state == PlayState.Playing)
+            if (playing)
             {
                 time += Time.deltaTime;
                 if (time >= duration)
                 {
-                    Stop();
+                    playing = false;
+                    stopped?.Invoke(this);
                 }
             }
         }
@@ -129,13 +115,6 @@ namespace UnityEngine.Audio
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionType
-    {
-        Value,
-        Button,
-        PassThrough
-    }
-
     public enum TouchPhase
     {
         None,
@@ -149,13 +128,10 @@ namespace UnityEngine.InputSystem
     public class InputAction
     {
         private readonly string binding;
+        private bool enabled;
 
-        public string name { get; }
-        public bool enabled { get; private set; }
-
-        public InputAction(string name = null, InputActionType type = InputActionType.Value, string binding = null)
+        public InputAction(string name = null, string binding = null)
         {
-            this.name = name;
             this.binding = binding;
         }
 

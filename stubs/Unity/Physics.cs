@@ -12,38 +12,20 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
-        VelocityChange = 2
+        Impulse = 1
     }
 
+    // a body of mass 1
     public class Rigidbody : Component
     {
         public bool isKinematic;
         public bool useGravity = true;
-        public float mass = 1;
         public Vector3 linearVelocity;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            switch (mode)
-            {
-                case ForceMode.Force:
-                    linearVelocity += force / mass * Time.fixedDeltaTime;
-                    break;
-                case ForceMode.Acceleration:
-                    linearVelocity += force * Time.fixedDeltaTime;
-                    break;
-                case ForceMode.Impulse:
-                    linearVelocity += force / mass;
-                    break;
-                default:
-                    linearVelocity += force;
-                    break;
-            }
+            linearVelocity += mode == ForceMode.Impulse ? force : force * Engine.FrameTime;
         }
-
-        public void MovePosition(Vector3 position) => transform.position = position;
     }
 
     public abstract class Collider : Component
@@ -100,14 +82,11 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
+        private const int AllLayers = ~0;
 
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
@@ -295,9 +274,7 @@ namespace UnityEngine
             }
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
             float nearest = maxDistance;

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60;
+        private const float fieldOfView = 60;
 
         public static Camera main
         {
@@ -98,18 +98,8 @@ namespace UnityEngine
 
         public AudioClip clip;
         public bool loop;
-        public bool playOnAwake;
-        public float volume = 1;
 
         public bool isPlaying { get; private set; }
-
-        private void Awake()
-        {
-            if (playOnAwake)
-            {
-                Play();
-            }
-        }
 
         public void Play()
         {
@@ -217,8 +207,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public sealed class Canvas : Behaviour

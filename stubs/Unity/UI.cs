@@ -28,15 +28,11 @@ namespace UnityEngine.Events
             }).ToList();
             return copy;
         }
-
-        public void RemoveAllListeners() => listeners.Clear();
     }
 
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => listeners.Add(call);
-
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
 
         public void Invoke()
         {
@@ -50,8 +46,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
 
         public void Invoke(T0 arg0)
         {
@@ -79,24 +73,9 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor;
-        public Color highlightedColor;
-        public Color pressedColor;
-        public Color selectedColor;
         public Color disabledColor;
-        public float colorMultiplier;
-        public float fadeDuration;
 
-        public static ColorBlock defaultColorBlock => new ColorBlock
-        {
-            normalColor = Color.white,
-            highlightedColor = new Color(0.961f, 0.961f, 0.961f),
-            pressedColor = new Color(0.784f, 0.784f, 0.784f),
-            selectedColor = new Color(0.961f, 0.961f, 0.961f),
-            disabledColor = new Color(0.784f, 0.784f, 0.784f, 0.502f),
-            colorMultiplier = 1,
-            fadeDuration = 0.1f
-        };
+        public static ColorBlock defaultColorBlock => new ColorBlock { disabledColor = new Color(0.784f, 0.784f, 0.784f, 0.502f) };
     }
 
     public class Selectable : Behaviour
@@ -125,10 +104,6 @@ namespace UnityEngine.EventSystems
 
     public enum EventTriggerType
     {
-        PointerEnter = 0,
-        PointerExit = 1,
-        PointerDown = 2,
-        PointerUp = 3,
         PointerClick = 4
     }
 
