@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using Unity.Cinemachine;
 using UnityEngine;
 using UnityEngine.UI;
 using static Build;
@@ -12,13 +10,7 @@ internal static partial class Scenes
     // cameras: front and top.
     private static void Claw()
     {
-        Camera main = MainCamera();
-        GameObject cameras = Obj("Cameras");
-        CameraManager cameraManager = cameras.Add<CameraManager>(("brain", main.GetComponent<CinemachineBrain>()), ("cameras", new List<CinemachineCamera>
-        {
-            VirtualCamera("FrontCam", cameras, new Vector3(0, 1, -12), new Vector3(5, 0, 0)),
-            VirtualCamera("TopCam", cameras, new Vector3(0, 10, 0), new Vector3(90, 0, 0))
-        }));
+        CameraManager cameraManager = CameraRig("FrontCam", new Vector3(0, 1, -12), new Vector3(5, 0, 0), "TopCam", new Vector3(0, 10, 0), new Vector3(90, 0, 0));
 
         GameObject machine = Obj("ClawManager");
         Box("Floor", machine, new Vector3(0, -0.1f, 1), new Vector3(5.2f, 0.2f, 2), "Floor");
@@ -88,7 +80,7 @@ internal static partial class Scenes
             "Hold the joystick and drag it to move the claw.",
             "Press the button: the claw drops, grabs what it reaches and carries it to the chute.");
 
-        Activate(main.gameObject, cameras, machine, canvas);
+        Activate(machine, canvas);
     }
 
     // a hidden pointer above a control (type 0, through the camera) or a top bar button (type 1)

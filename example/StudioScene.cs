@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using Unity.Cinemachine;
 using UnityEngine;
 using UnityEngine.UI;
 using static Build;
@@ -10,13 +8,7 @@ internal static partial class Scenes
     // placement parent, the item controls, the inventory panel and the tutorial
     private static void Studio()
     {
-        Camera main = MainCamera();
-        GameObject cameras = Obj("Cameras");
-        CameraManager cameraManager = cameras.Add<CameraManager>(("brain", main.GetComponent<CinemachineBrain>()), ("cameras", new List<CinemachineCamera>
-        {
-            VirtualCamera("View", cameras, new Vector3(0, 1.5f, -7), new Vector3(5, 0, 0)),
-            VirtualCamera("Edit", cameras, new Vector3(0, 7, -5), new Vector3(55, 0, 0))
-        }));
+        CameraManager cameraManager = CameraRig("View", new Vector3(0, 1.5f, -7), new Vector3(5, 0, 0), "Edit", new Vector3(0, 7, -5), new Vector3(55, 0, 0));
 
         // the room's inside, which a moved item may not leave
         GameObject studio = Obj("StudioManager");
@@ -64,6 +56,6 @@ internal static partial class Scenes
         studio.Add<StudioManager>(("inventoryPanel", inventoryPanel), ("studioController", controller), ("studioModel", room.Add<StudioModel>()),
             ("placementTransform", Obj("Placement", room, new Vector3(0, 0.5f, 0)).transform), ("floorLayerMask", Mask("Floor")));
 
-        Activate(main.gameObject, cameras, studio, room, canvas);
+        Activate(studio, room, canvas);
     }
 }

@@ -1,6 +1,4 @@
-using System.IO;
 using System.Text.RegularExpressions;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 public class ClawTests : HostTest
@@ -14,14 +12,6 @@ public class ClawTests : HostTest
     private const string TopBarWorks = "HomeButton: image #FFFFFFFF; button\n";
 
     private static int Capsules(string screen) => Regex.Matches(screen, @": \[Capsule ").Count;
-
-    // gives the saved player this many coins
-    private static void SetCoins(int coins)
-    {
-        JObject prefs = JObject.Parse(File.ReadAllText("PlayerPrefs.json"));
-        prefs["CoinCount"] = coins;
-        File.WriteAllText("PlayerPrefs.json", prefs.ToString());
-    }
 
     [Fact]
     public void TheFirstVisitShowsTheTutorialOnceAndTheMachineWaitsForIt()
@@ -44,7 +34,7 @@ public class ClawTests : HostTest
         string with = Play(InClaw + "screen");
         Assert.Contains("CoinPointer", with);
         Assert.DoesNotContain("PlinkoPointer", with);
-        SetCoins(0);
+        Save("CoinCount", 0);
         string without = Play(Return + "screen");
         Assert.Contains("PlinkoPointer", without);
         Assert.DoesNotContain("CoinPointer", without);
@@ -93,7 +83,7 @@ public class ClawTests : HostTest
     public void ThePopupHoldsTheMachineUntilItIsClosed()
     {
         Play(InClaw);
-        SetCoins(2);
+        Save("CoinCount", 2);
         string[] screens = Screens(Play(Return + Grab + "wait 7; tap CoinSlot; screen; click NewItemCloseButton; tap CoinSlot; screen"));
         Assert.Contains("ItemName", screens[0]);
         Assert.Contains("CoinText: \"x01\"", screens[0]);
@@ -147,7 +137,7 @@ public class ClawTests : HostTest
     public void ACoinIsSpentOnlyWhenOneIsThere()
     {
         Play(InClaw);
-        SetCoins(2);
+        Save("CoinCount", 2);
         string[] screens = Screens(Play(Return + "tap CoinSlot; tap CoinSlot; screen; tap ClawButton; wait 2.5; tap CoinSlot; tap ClawButton; wait 2.5; tap CoinSlot; screen"));
         Assert.Contains("CoinText: \"x01\"", screens[0]);
         Assert.Contains("animator DepositTrigger x1", screens[0]);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +27,14 @@ public abstract class HostTest
         }
         Assert.True(Engine.errorCount == 0, output.ToString());
         return output.ToString();
+    }
+
+    // changes the save between two starts, as another day's play would have left it
+    protected static void Save(string key, JToken value)
+    {
+        JObject prefs = JObject.Parse(File.ReadAllText("PlayerPrefs.json"));
+        prefs[key] = value;
+        File.WriteAllText("PlayerPrefs.json", prefs.ToString());
     }
 
     // the screens that the commands printed, in order

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -111,12 +109,7 @@ public class PlinkoTests : HostTest
     }
 
     // moves the saved time of the last ball back, as if the game had been closed that long
-    private static void AwayFor(double hours)
-    {
-        JObject prefs = JObject.Parse(File.ReadAllText("PlayerPrefs.json"));
-        prefs["PauseTime"] = DateTime.Now.AddHours(-hours).Ticks.ToString();
-        File.WriteAllText("PlayerPrefs.json", prefs.ToString());
-    }
+    private static void AwayFor(double hours) => Save("PauseTime", DateTime.Now.AddHours(-hours).Ticks.ToString());
 }
 
 // The physics step's rules that the board rests on, with objects built directly.
