@@ -5,8 +5,6 @@ public class ClawTests : HostTest
 {
     // a new player's first visit, from the main menu and through the tutorial's three pages
     private const string InClaw = InMenu + "tap InteractionArea; wait 3.5; click Tutorial; wait 1; click Tutorial; wait 1; click Tutorial; wait 1; ";
-    // from the main menu back into the machine after a restart
-    private const string Return = "wait 1.5; tap InteractionArea; wait 4; ";
     // a coin in, the claw steered from its start over the chute to the middle capsule, the button pressed
     private const string Grab = "tap CoinSlot; drag Joystick 0 60 1.8; tap ClawButton; ";
     private const string TopBarWorks = "HomeButton: image #FFFFFFFF; button\n";

@@ -42,4 +42,7 @@ public abstract class HostTest
 
     // a player who has seen the intro and stands in the main menu
     protected const string InMenu = "wait 6.5; ";
+
+    // back from the main menu into the scene it remembers, after the home button or a restart
+    protected const string Return = "wait 1.5; tap InteractionArea; wait 4; ";
 }

@@ -9,8 +9,6 @@ public class StudioTests : HostTest
     private const string InStudio = InMenu + "drag Carousel 60 0; tap InteractionArea; wait 3.5; click Tutorial; wait 1; click Tutorial; wait 1; ";
     // a new Wizard Bear, selected in the middle of the room
     private const string NewBear = "click InventoryButton; wait 1; click WizardBear; wait 1; ";
-    // from the main menu back into the studio, after the home button or a restart
-    private const string Return = "wait 1.5; tap InteractionArea; wait 4; ";
 
     // each Wizard Bear in the room: colour, place and turn, e.g. "#00FF00FF at (0.00, 0.50, 0.00) turned 0"
     private static string[] Bears(string screen)
