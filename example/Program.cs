@@ -16,6 +16,11 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        if (args.Length > 0 && args[0] == "--dropdown-sample")
+        {
+            Console.WriteLine(DropdownExample.Run(int.Parse(args[1]), int.Parse(args[2])));
+            return 0;
+        }
         Run(Console.In, args.Contains("--debug-build"));
         return 0;
     }
@@ -53,6 +58,7 @@ public static class Program
                 Engine.LogException(e);
             }
         }
+        GameManager.Instance.quit();
         Engine.Quit();
     }
 

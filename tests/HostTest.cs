@@ -26,6 +26,8 @@ public abstract class HostTest
             Console.SetOut(console);
         }
         Assert.True(Engine.errorCount == 0, output.ToString());
+        // the player's quit went through the game's own, to Application.Quit
+        Assert.True(Engine.quitRequested);
         return output.ToString();
     }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MagicKlaw;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -92,13 +91,6 @@ public class DropdownTests : World
     [InlineData(-1, "Error: Please make a selection")]
     public void TheButtonShowsBothValuesOrTheError(int placeholderValue, string shown)
     {
-        TextMeshProUGUI text = Build<TextMeshProUGUI>();
-        TMP_Dropdown withoutPlaceholder = Build<TMP_Dropdown>(("value", 2));
-        TMP_Dropdown withPlaceholder = Build<TMP_Dropdown>(("value", placeholderValue));
-        DropdownSample sample = Build<DropdownSample>(("text", text), ("dropdownWithoutPlaceholder", withoutPlaceholder), ("dropdownWithPlaceholder", withPlaceholder));
-
-        sample.OnButtonClick();
-
-        Assert.Equal(shown, text.text);
+        Assert.Equal(shown, DropdownExample.Run(2, placeholderValue));
     }
 }

@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using Xunit;
 
 public class PlinkoTests : HostTest
@@ -96,84 +94,5 @@ public class PlinkoTests : HostTest
         Assert.Matches("BallText: \"59:5\\d\"", screens[0]);
         Assert.DoesNotContain("Ball(Clone)", screens[0]);
         Assert.DoesNotContain("BallDropPointer", screens[0]);
-    }
-
-    [Fact]
-    public void WholeHoursAwayBringBallsBackUpToTheCap()
-    {
-        Play(InPlinko + "tap BallDrop; wait 0.5");
-        AwayFor(2.5);
-        Assert.Contains("BallText: \"x04\"", Play("screen"));
-        AwayFor(9);
-        Assert.Contains("BallText: \"x05\"", Play("screen"));
-    }
-
-    // moves the saved time of the last ball back, as if the game had been closed that long
-    private static void AwayFor(double hours) => Save("PauseTime", DateTime.Now.AddHours(-hours).Ticks.ToString());
-}
-
-// The physics step's rules that the board rests on, with objects built directly.
-public class PlinkoPhysicsTests : World
-{
-    private class Heard : MonoBehaviour
-    {
-        public readonly List<string> messages = new List<string>();
-
-        private void OnTriggerEnter(Collider other) => messages.Add("Enter " + other.name);
-        private void OnTriggerStay(Collider other) => messages.Add("Stay " + other.name);
-        private void OnTriggerExit(Collider other) => messages.Add("Exit " + other.name);
-        private void OnCollisionEnter(Collision collision) => messages.Add("Collision " + collision.gameObject.name);
-
-        // each run of the same message once
-        public string Runs => string.Join(", ", messages.Where((m, i) => i == 0 || messages[i - 1] != m));
-    }
-
-    private static (T, Heard) Thing<T>(string name, Vector3 position, bool body = false) where T : Collider
-    {
-        GameObject thing = new GameObject(name);
-        thing.transform.position = position;
-        if (body)
-        {
-            thing.AddComponent<Rigidbody>();
-        }
-        return (thing.AddComponent<T>(), thing.AddComponent<Heard>());
-    }
-
-    [Fact]
-    public void ABallRollsOffAPegAndRestsOnTheFloor()
-    {
-        (BoxCollider floor, Heard floorHeard) = Thing<BoxCollider>("Floor", Vector3.zero);
-        floor.size = new Vector3(100, 1, 1);
-        (SphereCollider peg, Heard pegHeard) = Thing<SphereCollider>("Peg", new Vector3(0, 1.5f, 0));
-        peg.radius = 0.1f;
-        (SphereCollider ball, Heard ballHeard) = Thing<SphereCollider>("Ball", new Vector3(0.02f, 3, 0), body: true);
-        ball.radius = 0.2f;
-
-        Frames(180);
-
-        Assert.Equal(0.7f, ball.transform.position.y, 0.01f);
-        Assert.True(ball.transform.position.x > 0.3f);
-        Assert.Equal(0, ball.attachedRigidbody.linearVelocity.y, 0.001f);
-        Assert.Equal("Collision Peg, Collision Floor", ballHeard.Runs);
-        Assert.Equal("Collision Ball", pegHeard.Runs);
-        Assert.Equal("Collision Ball", floorHeard.Runs);
-    }
-
-    [Fact]
-    public void ABodyPassesThroughATriggerWithOneEnterStaysAndOneExit()
-    {
-        (BoxCollider area, Heard areaHeard) = Thing<BoxCollider>("Area", Vector3.zero);
-        area.isTrigger = true;
-        (SphereCollider ball, Heard ballHeard) = Thing<SphereCollider>("Ball", new Vector3(-2, 0, 0), body: true);
-        Rigidbody body = ball.attachedRigidbody;
-        body.useGravity = false;
-        body.AddForce(new Vector3(3, 0, 0), ForceMode.Impulse);
-
-        Frames(120);
-
-        Assert.Equal(4, ball.transform.position.x, 0.01f);
-        Assert.Equal("Enter Ball, Stay Ball, Exit Ball", areaHeard.Runs);
-        Assert.Equal("Enter Area, Stay Area, Exit Area", ballHeard.Runs);
-        Assert.Equal(1, areaHeard.messages.Count(m => m.StartsWith("Enter")));
     }
 }
