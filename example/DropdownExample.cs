@@ -5,9 +5,9 @@ using static Build;
 
 // The layout that DropdownSample is made for: a text, a dropdown without a placeholder, a dropdown
 // with one, and a button whose click calls OnButtonClick. Presses the button and gives the text.
-public static class DropdownExample
+internal static class DropdownExample
 {
-    public static string Run(int withoutPlaceholderValue, int withPlaceholderValue)
+    internal static string Run(int withoutPlaceholderValue, int withPlaceholderValue)
     {
         GameObject sample = Obj("DropdownSample", ui: true);
         TextMeshProUGUI text = (TextMeshProUGUI)Text("Text", sample);

@@ -199,11 +199,7 @@ public static class Program
     // the named object, an active one first
     internal static GameObject Find(string name)
     {
-        List<GameObject> all = new List<GameObject>();
-        foreach (GameObject root in Engine.roots.ToArray())
-        {
-            Collect(root, all);
-        }
+        List<GameObject> all = Engine.roots.ToArray().SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject).ToList();
         return all.FirstOrDefault(g => Name(g) == name && g.activeInHierarchy) ?? all.FirstOrDefault(g => Name(g) == name);
     }
 
@@ -213,15 +209,6 @@ public static class Program
         InventoryGridItem gridItem = gameObject.GetComponent<InventoryGridItem>();
         StudioItemData studioItem = gameObject.GetComponent<StudioItemData>();
         return gridItem != null ? gridItem.itemToRepresent.ToString() : studioItem != null ? studioItem.ItemSO.ItemType.ToString() : gameObject.name;
-    }
-
-    private static void Collect(GameObject gameObject, List<GameObject> all)
-    {
-        all.Add(gameObject);
-        foreach (Transform child in gameObject.transform)
-        {
-            Collect(child.gameObject, all);
-        }
     }
 
     // what the screen shows: the scene, the live camera, and each active object that shows something

@@ -120,7 +120,7 @@ public class ClawTests : HostTest
     {
         string screen = Play(InClaw + Grab + "wait 7; click NewItemCloseButton; click HomeButton; wait 1.5; drag Carousel 60 0; tap InteractionArea; wait 3.5; "
             + "click Tutorial; wait 1; click Tutorial; wait 1; click InventoryButton; wait 1; screen");
-        Assert.Matches("  WizardBear: .*\n.*\n  NameText: \"Wizard Bear\"\n  CountText: \"1/1\"", screen);
+        Assert.Equal("Wizard Bear 1/1", Item(screen, "WizardBear"));
     }
 
     [Fact]

@@ -42,6 +42,13 @@ public abstract class HostTest
     // the screens that the commands printed, in order
     protected static string[] Screens(string output) => Regex.Split(output, "(?m)^(?=Scene )")[1..];
 
+    // the name and count a grid item shows, e.g. "Wizard Bear 2/2", or null when it is not shown
+    protected static string Item(string screen, string item)
+    {
+        Match match = Regex.Match(screen, $"  {item}: .*\n.*\n  NameText: \"(.*)\"\n  CountText: \"(.*)\"");
+        return match.Success ? $"{match.Groups[1]} {match.Groups[2]}".Trim() : null;
+    }
+
     // a player who has seen the intro and stands in the main menu
     protected const string InMenu = "wait 6.5; ";
 

@@ -21,13 +21,6 @@ public class StudioTests : HostTest
         return Regex.Match(bear, @"\((.*)\)").Groups[1].Value.Split(", ").Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
     }
 
-    // the name and count a grid item shows, e.g. "Wizard Bear 2/2", or null when it is not shown
-    private static string Item(string screen, string item)
-    {
-        Match match = Regex.Match(screen, $"  {item}: .*\n.*\n  NameText: \"(.*)\"\n  CountText: \"(.*)\"");
-        return match.Success ? $"{match.Groups[1]} {match.Groups[2]}".Trim() : null;
-    }
-
     [Fact]
     public void TheFirstVisitShowsTheTutorialPageByPageThenTheEditViewAndNeverAgain()
     {

@@ -1,8 +1,8 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Build;
 
 // One fresh world a test, in a folder of its own, with objects built as a scene builds them.
 [Collection("Engine")]
@@ -39,14 +39,8 @@ public abstract class World : IDisposable
     // Makes the object inactive, sets the fields, then activates it.
     protected static T Build<T>(params (string field, object value)[] fields) where T : Component
     {
-        GameObject gameObject = new GameObject(typeof(T).Name);
-        gameObject.SetActive(false);
-        T component = gameObject.AddComponent<T>();
-        foreach ((string field, object value) in fields)
-        {
-            FieldInfo info = typeof(T).GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            info.SetValue(component, value);
-        }
+        GameObject gameObject = Obj(typeof(T).Name);
+        T component = gameObject.Add<T>(fields);
         gameObject.SetActive(true);
         return component;
     }

@@ -168,8 +168,7 @@ namespace UnityEngine
             if (obj is GameObject gameObject)
             {
                 Deactivate(gameObject);
-                List<GameObject> tree = new List<GameObject>();
-                Flatten(gameObject, tree);
+                GameObject[] tree = gameObject.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToArray();
                 foreach (Component component in tree.SelectMany(g => g.components).ToArray())
                 {
                     if (component.awoken)
@@ -202,15 +201,6 @@ namespace UnityEngine
             else
             {
                 obj.destroyed = true;
-            }
-        }
-
-        private static void Flatten(GameObject gameObject, List<GameObject> tree)
-        {
-            tree.Add(gameObject);
-            foreach (Transform child in gameObject.transform.children)
-            {
-                Flatten(child.gameObject, tree);
             }
         }
 
@@ -383,24 +373,11 @@ namespace UnityEngine
             }
         }
 
-        private static IEnumerable<GameObject> ActiveObjects(GameObject gameObject)
-        {
-            if (!gameObject.activeInHierarchy)
-            {
-                yield break;
-            }
-            yield return gameObject;
-            foreach (Transform child in gameObject.transform.children.ToArray())
-            {
-                foreach (GameObject found in ActiveObjects(child.gameObject))
-                {
-                    yield return found;
-                }
-            }
-        }
-
         // Every active object, in hierarchy order.
-        internal static List<GameObject> ActiveObjects() => roots.ToArray().SelectMany(ActiveObjects).ToList();
+        internal static List<GameObject> ActiveObjects()
+        {
+            return roots.ToArray().Where(r => r.activeInHierarchy).SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToList();
+        }
 
         // Sends a message, such as OnApplicationPause, to every component of every active object.
         internal static void Broadcast(string message, object argument)
