@@ -41,11 +41,11 @@ public class CarouselCircle : MonoBehaviour
     {
         animSequence.Kill(false);
 
-        animSequence.Append(animSequence);
+        animSequence = DOTween.Sequence();
         
         float yRot = (dir + startOption) * 360 / children.Count;
 
-        cameraRotationPoint.transform.DORotate(new Vector3(0, yRot, 0), rotationTime).OnComplete(() => { });
+        animSequence.Append(cameraRotationPoint.transform.DORotate(new Vector3(0, yRot, 0), rotationTime).OnComplete(() => { }));
     }
     public void RotateInstant(int point)
     {

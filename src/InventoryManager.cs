@@ -73,6 +73,7 @@ public class InventoryManager : MonoBehaviour
         // Ensure only one instance of the class exists
         if (Instance != null)
         {
+            enabled = false;
             Destroy(this);
         }
         else
@@ -225,7 +226,7 @@ public class InventoryManager : MonoBehaviour
             {
                 if (studioItem != null && studioItem.gameObject != null)
                 {
-                    Destroy(studioItem);
+                    Destroy(studioItem.gameObject);
                 }
             }
         }

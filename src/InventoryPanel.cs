@@ -44,8 +44,9 @@ public class InventoryPanel : MonoBehaviour
         animSequence = DOTween.Sequence();
 
         RectTransform rectTrans = gameObject.GetComponent<RectTransform>();
-        startPos = rectTrans.position;
+        startPos = rectTrans.anchoredPosition;
         rectTrans.position = new Vector3(rectTrans.position.x, -rectTrans.sizeDelta.y, rectTrans.position.z);
+        SetInactive();
     }
 
     public void Refresh()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using MagicKlaw;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class InventoryTests : World
@@ -59,6 +60,26 @@ public class InventoryTests : World
         Assert.Equal(45, loaded.transform.localEulerAngles.y, 3);
         Assert.True(loaded.GetPlaced());
         Assert.Equal(new ItemCount(1, 1), inventory.GetCurrentInventory()[ItemCategory.Trinket][ItemType.WizardBear]);
+
+        // a second load replaces the bear in the scene
+        inventory.LoadStudioItems();
+        Frames(1);
+        Assert.Single(Engine.roots.FindAll(root => root.name == loaded.name));
+    }
+
+    [Fact]
+    public void TheInventoryPanelOpensBackToItsPlaceOnTheStudioCanvas()
+    {
+        Scenes.Register();
+        SceneManager.Load((int)GameManager.Scene.Cutscene);
+        Frames(1);
+        GameManager.Instance.LoadStudioScene();
+        Frames(120);
+        RectTransform panel = (RectTransform)Program.Find("InventoryPanel").transform;
+
+        panel.GetComponent<InventoryPanel>().OpenPanel();
+        Frames(60);
+        Assert.Equal(0, panel.anchoredPosition.y, 3);
     }
 
     [Fact]
