@@ -145,27 +145,27 @@ public class GameManager : MonoBehaviour
 
             // Counts whole periods elapsed, truncated: 1 h 50 min gives 1 in hour mode, or 110
             // with useMinutes.
-            double secondsSince = (int)difference.TotalHours;
+            int periodsSince = (int)difference.TotalHours;
 
             if (useMinutes)
             {
-                secondsSince = (int)difference.TotalMinutes;
+                periodsSince = (int)difference.TotalMinutes;
             }
 
             // Credits the whole periods and advances the mark by exactly that many, keeping the
             // leftover. With the mark at 10:00 and now 11:20 in hour mode, it adds one ball and
             // sets the mark to 11:00. The mark advances even when AddBalls returns false at the
             // cap.
-            if (secondsSince > 0)
+            if (periodsSince > 0)
             {
-                AddBalls((int)secondsSince);
+                AddBalls(periodsSince);
                 if (!useMinutes)
                 {
-                    difference = new TimeSpan((int)secondsSince, 0, 0);
+                    difference = new TimeSpan(periodsSince, 0, 0);
                 }
                 else
                 {
-                    difference = new TimeSpan(0, (int)secondsSince, 0);
+                    difference = new TimeSpan(0, periodsSince, 0);
                 }
                 timeOfLastBall = timeOfLastBall.Value.AddTicks(difference.Ticks);
                 updateTimer = 0;
@@ -430,30 +430,29 @@ public class GameManager : MonoBehaviour
         // balls, and the leftover 30 minutes puts the new mark at 12:00.
         if (PlayerPrefs.HasKey("PauseTime"))
         {
-            long tempTime = long.Parse(PlayerPrefs.GetString("PauseTime", "0"));
-            DateTime pauseTime = new DateTime(tempTime);
+            DateTime pauseTime = new DateTime(long.Parse(PlayerPrefs.GetString("PauseTime", "0")));
 
             timeOfLastBall = DateTime.Now;
 
             TimeSpan difference = timeOfLastBall.Value.Subtract(pauseTime);
 
-            int secondsSince = (int)difference.TotalHours;
+            int periodsSince = (int)difference.TotalHours;
 
             if (useMinutes)
             {
-                secondsSince = (int)difference.TotalMinutes;
+                periodsSince = (int)difference.TotalMinutes;
             }
 
-            if (secondsSince > 0)
+            if (periodsSince > 0)
             {
-                AddBalls(secondsSince);
+                AddBalls(periodsSince);
                 if (!useMinutes)
                 {
-                    difference = difference.Subtract(new TimeSpan(secondsSince, 0, 0));
+                    difference = difference.Subtract(new TimeSpan(periodsSince, 0, 0));
                 }
                 else
                 {
-                    difference = difference.Subtract(new TimeSpan(0, secondsSince, 0));
+                    difference = difference.Subtract(new TimeSpan(0, periodsSince, 0));
                 }
             }
 
