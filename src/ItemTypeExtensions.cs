@@ -9,6 +9,6 @@ public static class ItemTypeExtensions
 
     public static bool isDefaultItem(this ItemType type)
     {
-        return (int) type >= (int)ItemType.DefaultLight && (int) type <= (int)ItemType.DefaultDark;
+        return type >= ItemType.DefaultLight && type <= ItemType.DefaultDark;
     }
 }
