@@ -70,7 +70,7 @@ public class Cutscene : MonoBehaviour
     IEnumerator sceneLoader()
     {
         PlayerPrefs.SetInt("LoadingFromCutscene", 1);
-        AsyncOperation asyncLoad = SceneManager.LoadSceneAsync(1);
+        AsyncOperation asyncLoad = SceneManager.LoadSceneAsync((int)GameManager.Scene.MainMenu);
         // Activation is held until progress reaches 0.9, which is where Unity parks a load that is
         // not yet allowed to activate.
         asyncLoad.allowSceneActivation = false;

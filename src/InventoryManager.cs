@@ -173,7 +173,7 @@ public class InventoryManager : MonoBehaviour
         }
         else
         {
-            PlayerPrefs.DeleteKey("SavedStudioData"); // If the inventory doesn't exist, but the studio items do, the next time the player saves items, they can end in a malformed inventory
+            PlayerPrefs.DeleteKey(STUDIO_SAVE_KEY); // If the inventory doesn't exist, but the studio items do, the next time the player saves items, they can end in a malformed inventory
             PlayerPrefs.Save(); // Ensure the save is written to disk
 
             if (Debug.isDebugBuild)

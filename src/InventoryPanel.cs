@@ -39,7 +39,7 @@ public class InventoryPanel : MonoBehaviour
 
         PopulateInventory((ItemCategory)currentFilt);
 
-        SetFilterUISelected(0);
+        SetFilterUISelected((int)ItemCategory.Trinket);
 
         animSequence = DOTween.Sequence();
 

@@ -62,7 +62,7 @@ public class StudioUI : MonoBehaviour
 
     private void OnCameraSwapFinished(int cameraIndex)
     {
-        bool dollView = cameraIndex == 1;
+        bool dollView = cameraIndex == (int)StudioManager.CameraIndex.Edit;
 
         cameraToggleButton.SetActive(true);
         inventoryButton.SetActive(dollView);
